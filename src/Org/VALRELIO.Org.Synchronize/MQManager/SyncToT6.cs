@@ -5,7 +5,6 @@ using VALRELIO.Org.Services;
 using VALRELIO.Org.Entities;
 using VALRELIO.Runtime.DataObject.Entity;
 using VALRELIO.Runtime.DataObject.Enums;
-using VALRELIO.Runtime.Biz.Core;
 
 namespace VALRELIO.Org.Synchronize
 {

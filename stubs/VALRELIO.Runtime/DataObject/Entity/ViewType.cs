@@ -1,0 +1,8 @@
+// 替代品:代替厂商的 VALRELIO 运行时(无注册源提供),只含本项目调用的成员。
+namespace VALRELIO.Runtime.DataObject.Entity
+{
+    public class ViewType
+    {
+        public long Id { get; set; }
+    }
+}
