@@ -146,7 +146,7 @@ namespace VALRELIO.Org.Synchronize
         {
             IDeptService srv = ServiceFactory.GetService<IDeptService>();
             Dept dept = srv.GetDeptByDeptCode(orgUnitUpdateInfo.OrgUnitCode);
-            Dept parentDpet=srv.GetDeptByDeptCode(orgUnitUpdateInfo.OldParentIdCode);
+            Dept parentDpet=srv.GetDeptByDeptCode(orgUnitUpdateInfo.ParentCode);
             srv.ChangeParentDept(dept.DeptId,parentDpet.DeptId);
             return 0;
         }
@@ -312,11 +312,11 @@ namespace VALRELIO.Org.Synchronize
             Dept orgDpet = new Dept { DeptGroup = dpGroup };
             if (!string.IsNullOrEmpty(orgUnitUpdateInfo.OldCode))
             {
-                orgDpet=deptService.GetDeptByDeptCode(orgUnitUpdateInfo.OldCode);
+                orgDpet=deptService.GetDeptByDeptCode(orgUnitUpdateInfo.OldCode) ?? orgDpet;
             }
             else if (!string.IsNullOrEmpty(orgUnitUpdateInfo.OrgUnitCode))
             {
-                orgDpet = deptService.GetDeptByDeptCode(orgUnitUpdateInfo.OrgUnitCode);
+                orgDpet = deptService.GetDeptByDeptCode(orgUnitUpdateInfo.OrgUnitCode) ?? orgDpet;
             }
             orgDpet.Code = orgUnitUpdateInfo.OrgUnitCode;
             orgDpet.Name = orgUnitUpdateInfo.OrgUnitName;
