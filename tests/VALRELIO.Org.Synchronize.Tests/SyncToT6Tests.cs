@@ -2,6 +2,7 @@ using VALRELIO.Org.Entities;
 using VALRELIO.Org.ObjectUpdateInterface;
 using VALRELIO.Org.Services;
 using VALRELIO.Runtime.Biz.Service;
+using VALRELIO.Runtime.DataObject.Enums;
 using Xunit;
 
 namespace VALRELIO.Org.Synchronize.Tests
@@ -18,6 +19,16 @@ namespace VALRELIO.Org.Synchronize.Tests
         private static Dept Dept(string code)
         {
             return ServiceFactory.GetService<IDeptService>().GetDeptByDeptCode(code);
+        }
+
+        private static User User(string code)
+        {
+            return ServiceFactory.GetService<IUserService>().GetUserByCode(code);
+        }
+
+        private static UserRel Rel(string userCode, string deptCode)
+        {
+            return ServiceFactory.GetService<IUserRelService>().GetUserRelByUserIdAndDeptId(User(userCode).UserId, Dept(deptCode).DeptId);
         }
 
         [Fact]
@@ -58,10 +69,12 @@ namespace VALRELIO.Org.Synchronize.Tests
             Send(OperationType.InsertOrguntInfo, "D4");
             Send(OperationType.InsertOrguntInfo, "D4-1", "D4");
             Send(OperationType.InsertOrguntInfo, "D4-1-1", "D4-1");
+            Send(OperationType.InsertUserInfo, "D4-U", "D4-1-1");
             Send(OperationType.DeleteOrguntInfo, "D4");
             Assert.Null(Dept("D4"));
             Assert.Null(Dept("D4-1"));
             Assert.Null(Dept("D4-1-1"));
+            Assert.Null(User("D4-U"));
         }
 
         [Fact]
@@ -82,6 +95,117 @@ namespace VALRELIO.Org.Synchronize.Tests
             SyncToT6.Instance.DeleteDeptByDeptCode(new[] { "D6-A", "D6-B" });
             Assert.Null(Dept("D6-A"));
             Assert.Null(Dept("D6-B"));
+        }
+
+        [Fact]
+        public void InsertUserInfo_AddsUserInMainDept()
+        {
+            Send(OperationType.InsertOrguntInfo, "U1-D");
+            OrgUnitUpdateInfo info = new OrgUnitUpdateInfo { OrgUnitCode = "U1", OrgUnitName = "Ann", ParentCode = "U1-D", OrgUnitType = 1 };
+            info.OrgDetails["F_EMAIL"] = "ann@example.com";
+            info.OrgDetails["F_SOURCE_PLATFORM_ID"] = "7";
+            SyncToT6.Instance.UpdateOrgUnit(info, OperationType.InsertUserInfo);
+            Assert.Equal("Ann", User("U1").Name);
+            Assert.Equal(Gender.Female, User("U1").Sex);
+            Assert.Equal("ann@example.com", User("U1").Email);
+            Assert.True(User("U1").IsMapUser);
+            Assert.Equal(7, User("U1").SourcePlatformId);
+            Assert.Same(Dept("U1-D"), User("U1").Dept);
+            Assert.NotNull(Rel("U1", "U1-D"));
+        }
+
+        [Fact]
+        public void UpdateUserInfo_EditsUserAndMovesPost()
+        {
+            Send(OperationType.InsertOrguntInfo, "U2-A");
+            Send(OperationType.InsertOrguntInfo, "U2-B");
+            Send(OperationType.InsertUserInfo, "U2", "U2-A");
+            long id = User("U2").UserId;
+            Send(OperationType.UpdateUserInfo, "U2-new", "U2-B", "U2", "U2-A");
+            Assert.Null(User("U2"));
+            Assert.Equal(id, User("U2-new").UserId);
+            Assert.Equal("U2-new name", User("U2-new").Name);
+            Assert.Null(Rel("U2-new", "U2-A"));
+            Assert.NotNull(Rel("U2-new", "U2-B"));
+        }
+
+        [Theory]
+        [InlineData(OperationType.InsertUserRel)]
+        [InlineData(OperationType.InsertUserToORG)]
+        public void InsertUserRel_AddsPostInParentCode(OperationType op)
+        {
+            string u = "U3" + op;
+            Send(OperationType.InsertOrguntInfo, u + "A");
+            Send(OperationType.InsertOrguntInfo, u + "B");
+            Send(OperationType.InsertUserInfo, u, u + "A");
+            Send(op, u, u + "B");
+            Assert.NotNull(Rel(u, u + "A"));
+            Assert.NotNull(Rel(u, u + "B"));
+        }
+
+        [Fact]
+        public void ChangeUserMainOrgUnit_SetsMainDept()
+        {
+            Send(OperationType.InsertOrguntInfo, "U4-A");
+            Send(OperationType.InsertOrguntInfo, "U4-B");
+            Send(OperationType.InsertUserInfo, "U4", "U4-A");
+            Send(OperationType.InsertUserRel, "U4", "U4-B");
+            Send(OperationType.ChangeUserMainOrgUnit, "U4", "U4-B");
+            Assert.Same(Dept("U4-B"), User("U4").Dept);
+        }
+
+        [Theory]
+        [InlineData(OperationType.DeleteUser)]
+        [InlineData(OperationType.RemoveAllUserDeptRel)]
+        public void DeleteUserDeptRel_RemovesOnlyThatPost_DeleteUser_RemovesUser(OperationType op)
+        {
+            string u = "U5" + op;
+            Send(OperationType.InsertOrguntInfo, u + "A");
+            Send(OperationType.InsertOrguntInfo, u + "B");
+            Send(OperationType.InsertUserInfo, u, u + "A");
+            Send(OperationType.InsertUserRel, u, u + "B");
+            Send(OperationType.DeleteUserDeptRel, u, u + "B");
+            Assert.Null(Rel(u, u + "B"));
+            Assert.NotNull(Rel(u, u + "A"));
+            long id = User(u).UserId;
+            Send(op, u, u + "A");
+            Assert.Null(User(u));
+            Assert.Null(ServiceFactory.GetService<IUserRelService>().GetUserRelByUserIdAndDeptId(id, Dept(u + "A").DeptId));
+        }
+
+        [Fact]
+        public void InsertUserInfo_OnKnownCode_EditsThatUser()
+        {
+            Send(OperationType.InsertOrguntInfo, "U6-D");
+            Send(OperationType.InsertUserInfo, "U6", "U6-D");
+            long id = User("U6").UserId;
+            SyncToT6.Instance.UpdateOrgUnit(new OrgUnitUpdateInfo { OrgUnitCode = "U6", OrgUnitName = "edited", ParentCode = "U6-D" }, OperationType.InsertUserInfo);
+            Assert.Equal(id, User("U6").UserId);
+            Assert.Equal("edited", User("U6").Name);
+        }
+
+        [Fact]
+        public void InsertUserInfo_TakesPwdMd5OnlyWithoutPassword()
+        {
+            OrgUnitUpdateInfo both = new OrgUnitUpdateInfo { OrgUnitCode = "U7-A" };
+            both.OrgDetails["F_PASSWORD"] = "secret";
+            both.OrgDetails["F_PWD_MD5"] = "md5";
+            OrgUnitUpdateInfo md5Only = new OrgUnitUpdateInfo { OrgUnitCode = "U7-B" };
+            md5Only.OrgDetails["F_PWD_MD5"] = "md5";
+            SyncToT6.Instance.UpdateOrgUnit(both, OperationType.InsertUserInfo);
+            SyncToT6.Instance.UpdateOrgUnit(md5Only, OperationType.InsertUserInfo);
+            Assert.Equal("secret", User("U7-A").PassWord);
+            Assert.Null(User("U7-A").PwdMd5);
+            Assert.Equal("md5", User("U7-B").PwdMd5);
+        }
+
+        [Fact]
+        public void DeleteUser_WithEmptyParentCode_RemovesUser()
+        {
+            Send(OperationType.InsertOrguntInfo, "U8-D");
+            Send(OperationType.InsertUserInfo, "U8", "U8-D");
+            Send(OperationType.DeleteUser, "U8");
+            Assert.Null(User("U8"));
         }
     }
 }
