@@ -31,6 +31,15 @@ namespace VALRELIO.Org.Synchronize.Tests
             return ServiceFactory.GetService<IUserRelService>().GetUserRelByUserIdAndDeptId(User(userCode).UserId, Dept(deptCode).DeptId);
         }
 
+        // 部门 u-A、u-B,人员 u 属于 u-A,再经 op 得到 u-B 的岗位
+        private static void AddUserWithTwoPosts(string u, OperationType op)
+        {
+            Send(OperationType.InsertOrguntInfo, u + "-A");
+            Send(OperationType.InsertOrguntInfo, u + "-B");
+            Send(OperationType.InsertUserInfo, u, u + "-A");
+            Send(op, u, u + "-B");
+        }
+
         [Fact]
         public void InsertOrguntInfo_AddsRootAndChildWithNodeType()
         {
@@ -135,21 +144,15 @@ namespace VALRELIO.Org.Synchronize.Tests
         public void InsertUserRel_AddsPostInParentCode(OperationType op)
         {
             string u = "U3" + op;
-            Send(OperationType.InsertOrguntInfo, u + "A");
-            Send(OperationType.InsertOrguntInfo, u + "B");
-            Send(OperationType.InsertUserInfo, u, u + "A");
-            Send(op, u, u + "B");
-            Assert.NotNull(Rel(u, u + "A"));
-            Assert.NotNull(Rel(u, u + "B"));
+            AddUserWithTwoPosts(u, op);
+            Assert.NotNull(Rel(u, u + "-A"));
+            Assert.NotNull(Rel(u, u + "-B"));
         }
 
         [Fact]
         public void ChangeUserMainOrgUnit_SetsMainDept()
         {
-            Send(OperationType.InsertOrguntInfo, "U4-A");
-            Send(OperationType.InsertOrguntInfo, "U4-B");
-            Send(OperationType.InsertUserInfo, "U4", "U4-A");
-            Send(OperationType.InsertUserRel, "U4", "U4-B");
+            AddUserWithTwoPosts("U4", OperationType.InsertUserRel);
             Send(OperationType.ChangeUserMainOrgUnit, "U4", "U4-B");
             Assert.Same(Dept("U4-B"), User("U4").Dept);
         }
@@ -160,17 +163,14 @@ namespace VALRELIO.Org.Synchronize.Tests
         public void DeleteUserDeptRel_RemovesOnlyThatPost_DeleteUser_RemovesUser(OperationType op)
         {
             string u = "U5" + op;
-            Send(OperationType.InsertOrguntInfo, u + "A");
-            Send(OperationType.InsertOrguntInfo, u + "B");
-            Send(OperationType.InsertUserInfo, u, u + "A");
-            Send(OperationType.InsertUserRel, u, u + "B");
-            Send(OperationType.DeleteUserDeptRel, u, u + "B");
-            Assert.Null(Rel(u, u + "B"));
-            Assert.NotNull(Rel(u, u + "A"));
+            AddUserWithTwoPosts(u, OperationType.InsertUserRel);
+            Send(OperationType.DeleteUserDeptRel, u, u + "-B");
+            Assert.Null(Rel(u, u + "-B"));
+            Assert.NotNull(Rel(u, u + "-A"));
             long id = User(u).UserId;
-            Send(op, u, u + "A");
+            Send(op, u, u + "-A");
             Assert.Null(User(u));
-            Assert.Null(ServiceFactory.GetService<IUserRelService>().GetUserRelByUserIdAndDeptId(id, Dept(u + "A").DeptId));
+            Assert.Null(ServiceFactory.GetService<IUserRelService>().GetUserRelByUserIdAndDeptId(id, Dept(u + "-A").DeptId));
         }
 
         [Fact]
