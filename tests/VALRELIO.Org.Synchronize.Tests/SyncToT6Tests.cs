@@ -136,6 +136,13 @@ namespace VALRELIO.Org.Synchronize.Tests
             Assert.Equal("U2-new name", User("U2-new").Name);
             Assert.Null(Rel("U2-new", "U2-A"));
             Assert.NotNull(Rel("U2-new", "U2-B"));
+            // 人员在上级部门没有岗位或其Code未知时,不抛异常,也不新增岗位和人员
+            SyncToT6.Instance.UpdateOrgUnit(new OrgUnitUpdateInfo { OrgUnitCode = "U2-new", OrgUnitName = "edited", ParentCode = "U2-A" }, OperationType.UpdateUserInfo);
+            Send(OperationType.UpdateUserInfo, "U2-unknown", "U2-B");
+            Assert.Equal("edited", User("U2-new").Name);
+            Assert.Null(Rel("U2-new", "U2-A"));
+            Assert.NotNull(Rel("U2-new", "U2-B"));
+            Assert.Null(User("U2-unknown"));
         }
 
         [Theory]

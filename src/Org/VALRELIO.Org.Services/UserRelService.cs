@@ -36,8 +36,16 @@ namespace VALRELIO.Org.Services
 
         public void UpdateUserRel(UserRel userRel)
         {
-            OrgStore.UserRels[OrgStore.UserRels.FindIndex(r => r.UserRelId == userRel.UserRelId)] = userRel;
-            OrgStore.Users[OrgStore.Users.FindIndex(u => u.UserId == userRel.User.UserId)] = userRel.User;
+            int index = OrgStore.UserRels.FindIndex(r => r.UserRelId == userRel.UserRelId);
+            if (index >= 0)
+            {
+                OrgStore.UserRels[index] = userRel;
+            }
+            index = OrgStore.Users.FindIndex(u => u.UserId == userRel.User.UserId);
+            if (index >= 0)
+            {
+                OrgStore.Users[index] = userRel.User;
+            }
         }
 
         public void SetUserRelMainDept(long[] userRelIds)

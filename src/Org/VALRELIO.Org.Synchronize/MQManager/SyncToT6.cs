@@ -244,11 +244,11 @@ namespace VALRELIO.Org.Synchronize
             {
                 if (!string.IsNullOrEmpty(orgUnitUpdateInfo.OldCode))
                 {
-                    user = ServiceFactory.GetService<IUserService>().GetUserByCode(orgUnitUpdateInfo.OldCode);
+                    user = ServiceFactory.GetService<IUserService>().GetUserByCode(orgUnitUpdateInfo.OldCode) ?? user;
                 }
                 else
                 {
-                    user = ServiceFactory.GetService<IUserService>().GetUserByCode(orgUnitUpdateInfo.OrgUnitCode);
+                    user = ServiceFactory.GetService<IUserService>().GetUserByCode(orgUnitUpdateInfo.OrgUnitCode) ?? user;
                 }
                 Dept oldParentDept = null;
                 if (!string.IsNullOrEmpty(orgUnitUpdateInfo.OldParentIdCode))
@@ -256,7 +256,7 @@ namespace VALRELIO.Org.Synchronize
                     oldParentDept = deptService.GetDeptByDeptCode(orgUnitUpdateInfo.OldParentIdCode);
                 }
                 long deptId = oldParentDept == null ? pDept.DeptId : oldParentDept.DeptId;
-                userRel = service.GetUserRelByUserIdAndDeptId(user.UserId,deptId);
+                userRel = service.GetUserRelByUserIdAndDeptId(user.UserId,deptId) ?? userRel;
             }
             user.Code = orgUnitUpdateInfo.OrgUnitCode;
             user.Dept = pDept;
