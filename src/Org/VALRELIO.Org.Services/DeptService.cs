@@ -24,11 +24,7 @@ namespace VALRELIO.Org.Services
 
         public void UpdateDept(Dept dept)
         {
-            int index = OrgStore.Depts.FindIndex(d => d.DeptId == dept.DeptId);
-            if (index >= 0)
-            {
-                OrgStore.Depts[index] = dept;
-            }
+            OrgStore.Replace(OrgStore.Depts, d => d.DeptId == dept.DeptId, dept);
         }
 
         public void ChangeParentDept(long deptId, long parentDeptId)

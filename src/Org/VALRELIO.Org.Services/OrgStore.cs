@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using VALRELIO.Org.Entities;
 
@@ -16,6 +17,18 @@ namespace VALRELIO.Org.Services
         public static long NextId()
         {
             return ++lastId;
+        }
+
+        /// <summary>
+        /// 以 item 替换列表中符合 match 的项;没有时不变,如同数据库的更新
+        /// </summary>
+        public static void Replace<T>(List<T> items, Predicate<T> match, T item)
+        {
+            int index = items.FindIndex(match);
+            if (index >= 0)
+            {
+                items[index] = item;
+            }
         }
 
         public static void RemoveUser(long userId)

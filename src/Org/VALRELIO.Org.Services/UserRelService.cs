@@ -36,16 +36,8 @@ namespace VALRELIO.Org.Services
 
         public void UpdateUserRel(UserRel userRel)
         {
-            int index = OrgStore.UserRels.FindIndex(r => r.UserRelId == userRel.UserRelId);
-            if (index >= 0)
-            {
-                OrgStore.UserRels[index] = userRel;
-            }
-            index = OrgStore.Users.FindIndex(u => u.UserId == userRel.User.UserId);
-            if (index >= 0)
-            {
-                OrgStore.Users[index] = userRel.User;
-            }
+            OrgStore.Replace(OrgStore.UserRels, r => r.UserRelId == userRel.UserRelId, userRel);
+            OrgStore.Replace(OrgStore.Users, u => u.UserId == userRel.User.UserId, userRel.User);
         }
 
         public void SetUserRelMainDept(long[] userRelIds)
