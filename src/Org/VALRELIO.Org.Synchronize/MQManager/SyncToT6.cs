@@ -146,8 +146,8 @@ namespace VALRELIO.Org.Synchronize
         {
             IDeptService srv = ServiceFactory.GetService<IDeptService>();
             Dept dept = srv.GetDeptByDeptCode(orgUnitUpdateInfo.OrgUnitCode);
-            Dept parentDpet=srv.GetDeptByDeptCode(orgUnitUpdateInfo.ParentCode);
-            srv.ChangeParentDept(dept.DeptId,parentDpet.DeptId);
+            Dept parentDept=srv.GetDeptByDeptCode(orgUnitUpdateInfo.ParentCode);
+            srv.ChangeParentDept(dept.DeptId,parentDept.DeptId);
             return 0;
         }
 
@@ -309,40 +309,40 @@ namespace VALRELIO.Org.Synchronize
             IDeptService deptService = ServiceFactory.GetService<IDeptService>();
             ViewType view = new ViewType { Id = 0L };
             DeptGroup dpGroup = new DeptGroup { IsMapOrg = false, ViewType = view };
-            Dept orgDpet = new Dept { DeptGroup = dpGroup };
+            Dept orgDept = new Dept { DeptGroup = dpGroup };
             if (!string.IsNullOrEmpty(orgUnitUpdateInfo.OldCode))
             {
-                orgDpet=deptService.GetDeptByDeptCode(orgUnitUpdateInfo.OldCode) ?? orgDpet;
+                orgDept=deptService.GetDeptByDeptCode(orgUnitUpdateInfo.OldCode) ?? orgDept;
             }
             else if (!string.IsNullOrEmpty(orgUnitUpdateInfo.OrgUnitCode))
             {
-                orgDpet = deptService.GetDeptByDeptCode(orgUnitUpdateInfo.OrgUnitCode) ?? orgDpet;
+                orgDept = deptService.GetDeptByDeptCode(orgUnitUpdateInfo.OrgUnitCode) ?? orgDept;
             }
-            orgDpet.Code = orgUnitUpdateInfo.OrgUnitCode;
-            orgDpet.Name = orgUnitUpdateInfo.OrgUnitName;
+            orgDept.Code = orgUnitUpdateInfo.OrgUnitCode;
+            orgDept.Name = orgUnitUpdateInfo.OrgUnitName;
             
             if (!string.IsNullOrEmpty(orgUnitUpdateInfo.ParentCode))
             {
                 Dept parentDept = deptService.GetDeptByDeptCode(orgUnitUpdateInfo.ParentCode);
                 if(parentDept!=null)
                 {
-                    orgDpet.ParentNodeId = parentDept.DeptId;
+                    orgDept.ParentNodeId = parentDept.DeptId;
                 }
             }
-            if (((VALRELIOEnum)orgDpet.NodeType) == null)
+            if (((VALRELIOEnum)orgDept.NodeType) == null)
             {
-                orgDpet.NodeType = DeptNodeType.Common;
+                orgDept.NodeType = DeptNodeType.Common;
                 int orgUnitType = orgUnitUpdateInfo.OrgUnitType;
                 if (orgUnitType.Equals(1))
                 {
-                    orgDpet.NodeType = DeptNodeType.Position;
+                    orgDept.NodeType = DeptNodeType.Position;
                 }
                 else if (orgUnitUpdateInfo.OrgUnitType.Equals(2))
                 {
-                    orgDpet.NodeType = DeptNodeType.Dummy;
+                    orgDept.NodeType = DeptNodeType.Dummy;
                 }
             }
-            return orgDpet;
+            return orgDept;
         }
         
     }
