@@ -329,11 +329,10 @@ namespace VALRELIO.Org.Synchronize
                     orgDept.ParentNodeId = parentDept.DeptId;
                 }
             }
-            if (((VALRELIOEnum)orgDept.NodeType) == null)
+            if (orgDept.NodeType == null)
             {
                 orgDept.NodeType = DeptNodeType.Common;
-                int orgUnitType = orgUnitUpdateInfo.OrgUnitType;
-                if (orgUnitType.Equals(1))
+                if (orgUnitUpdateInfo.OrgUnitType.Equals(1))
                 {
                     orgDept.NodeType = DeptNodeType.Position;
                 }
